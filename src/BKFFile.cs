@@ -7,7 +7,6 @@ namespace PrinoVex.Product.BKFRepair
     using System.Reflection;
 	using System.Windows.Forms;
 	using PrinoVex.Product.BKFRepair;
-    using PrinoVex.DataConvert;
     using System.Threading;
     using System.Collections.Generic;
     using System.Runtime.CompilerServices;

@@ -3,6 +3,7 @@ using System.IO;
 using System.Reflection;
 using System.Text;
 using System.Runtime.CompilerServices;
+using PrinoVex.outlook_bkf;
 
 namespace PrinoVex.Product.BKFRepair
 {
@@ -21,6 +22,14 @@ namespace PrinoVex.Product.BKFRepair
 		private OnPercentDone m_PercentDone;
 		public event OnPercentDone PercentDone {add {m_PercentDone = (OnPercentDone)System.Delegate.Combine(m_PercentDone, value);} remove {m_PercentDone = (OnPercentDone)System.Delegate.Remove(m_PercentDone, value);}}
 		#endregion Events
+
+		/// <summary>
+		/// Opens the BKF file to read; other readers may open it too.
+		/// </summary>
+		public NTBackupStream(string Filename)
+			: base(new FileStream(Filename, FileMode.Open, FileAccess.Read, FileShare.Read))
+		{
+		}
 
 		/// <summary>
 		/// This function will read the one specified block from the BKF file.
@@ -678,9 +687,11 @@ namespace PrinoVex.Product.BKFRepair
 			UInt16 SIZE = this.ReadUInt16();
 			UInt16 OFFS =  this.ReadUInt16();
 
-			// On a matching OS/version/type combination, the stream is left wherever the returned
-			// object's constructor stopped reading. It is not restored.
+			// The OS data is read at its offset; on every path, a matching OS/version/type
+			// combination too, the finally below puts the stream back just past the descriptor.
 			BaseStream.Seek(StartPosition+OFFS,SeekOrigin.Begin);
+			try
+			{
 			if (OSID == OSData.NetWare && OSVersion == 0 )
 			{//NetWare
 				if (Type == DataSetBlockType.MTF_DIRB)
@@ -782,6 +793,11 @@ namespace PrinoVex.Product.BKFRepair
 			// an empty OSBaseData is returned.
 			BaseStream.Seek(OldPosition+4,SeekOrigin.Begin);
 			return new OSBaseData();
+			}
+			finally
+			{
+				BaseStream.Seek(OldPosition+4,SeekOrigin.Begin);
+			}
 
 		}//
 		/// <summary>

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using PrinoVex.outlook_bkf;
 
 namespace PrinoVex.Product.BKFRepair
 {
