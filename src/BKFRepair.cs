@@ -34,7 +34,8 @@ namespace PrinoVex.Product.BKFRepair
         private TextBox m_SearchText;
         internal TreeView m_TreeView;
         private TabControl m_Tabs;
-        internal ListView m_FileList, m_SearchList, m_FoundList;
+        private ListView m_FileList;
+        internal ListView m_SearchList, m_FoundList;
         private ImageList m_Icons;
         private ToolStripStatusLabel m_CountLabel, m_StatusLabel;
         private Label m_MediaLabel;

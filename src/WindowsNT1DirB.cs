@@ -1,19 +1,12 @@
 namespace PrinoVex.Product.BKFRepair
 {
     /// <summary>
-    /// Windows NT (version 1) OS specific data of a folder
+    /// Windows NT (version 1) folder OS specific data; no job reads its fields, so nothing of it is read
     /// </summary>
     public class WindowsNT1DirB : OSBaseData
     {
-        public uint DirectoryAttributes;
-        public ushort ShortNameOffset;
-        public ushort ShortNameSize;
-
         public WindowsNT1DirB(NTBackupStream Reader)
         {
-            DirectoryAttributes = Reader.ReadUInt32();
-            ShortNameOffset = Reader.ReadUInt16();
-            ShortNameSize = Reader.ReadUInt16();
         }
     }
 }

@@ -1,11 +1,11 @@
 namespace PrinoVex.Product.BKFRepair
 {
     /// <summary>
-    /// Windows NT (version 1) OS specific data of a file: the same layout as version 0
+    /// Windows NT (version 1) file OS specific data; no job reads its fields, so nothing of it is read
     /// </summary>
-    public class WindowsNT1File : WindowsNT0File
+    public class WindowsNT1File : OSBaseData
     {
-        public WindowsNT1File(NTBackupStream Reader) : base(Reader)
+        public WindowsNT1File(NTBackupStream Reader)
         {
         }
     }

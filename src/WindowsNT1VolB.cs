@@ -1,17 +1,12 @@
 namespace PrinoVex.Product.BKFRepair
 {
     /// <summary>
-    /// Windows NT (version 1) OS specific data of a volume
+    /// Windows NT (version 1) volume OS specific data; no job reads its fields, so nothing of it is read
     /// </summary>
     public class WindowsNT1VolB : OSBaseData
     {
-        public uint FileSystemFlags;
-        public uint BackupSetAttributes;
-
         public WindowsNT1VolB(NTBackupStream Reader)
         {
-            FileSystemFlags = Reader.ReadUInt32();
-            BackupSetAttributes = Reader.ReadUInt32();
         }
     }
 }
