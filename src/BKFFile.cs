@@ -268,17 +268,18 @@ namespace PrinoVex.Product.BKFRepair
             int Increment = 1;
 
             obj.mStream.BaseStream.Position = 0;
-            // The loop also stops when GlobalData.StopProcessing is set. Exceptions inside the
-            // loop are dropped, so a bad window only skips ahead.
-            while (DoneSet < obj.TotalSize && !GlobalData.StopProcessing)
+            // The loop also stops when GlobalData.StopProcessing or StopLoading is set. Exceptions
+            // inside the loop are dropped, so a bad window only skips ahead.
+            while (DoneSet < obj.TotalSize && !GlobalData.StopProcessing && !StopLoading)
             {
                 try
                 {
-                    // RefreshUI is raised on roughly every 50th window. Increment wraps from 49
-                    // back to 0.
+                    // RefreshUI is raised on roughly every 50th window, when it has a handler.
+                    // Increment wraps from 49 back to 0.
                     if (Increment == 0)
                     {
-                        this.mRefreshUI(obj.mStream.BaseStream.Length);
+                        if (this.mRefreshUI != null)
+                            this.mRefreshUI(obj.mStream.BaseStream.Length);
                         Increment++;
                     }
                     else
@@ -331,12 +332,12 @@ namespace PrinoVex.Product.BKFRepair
                                     obj.mStream.BaseStream.Position = CurrPos;
                                 }
 
-                                if (index >= 0 && index < ((int)(this.TotalSize - DoneSet + 1)))
+                                if (index >= 0 && index < Data.Length + 1)
                                 {
                                     // Moves back by the buffer length minus index, which lands on
                                     // the byte where the match starts. For example, with 1000
                                     // bytes read and a match at index 200, the seek is -800.
-                                    obj.mStream.BaseStream.Seek(-((int)(this.TotalSize - DoneSet) - index), SeekOrigin.Current);
+                                    obj.mStream.BaseStream.Seek(-(Data.Length - index), SeekOrigin.Current);
 
                                     QuitLoopAfterThisValue = obj.mStream.BaseStream.Position;
 
@@ -382,8 +383,8 @@ namespace PrinoVex.Product.BKFRepair
                                         }
                                     }
                                     // DoneSet is set from the stream position after the parse. The
-                                    // method returns after this tail pass, so this value is not
-                                    // used again.
+                                    // seeks above measure from the buffer's length, not from
+                                    // DoneSet, so every match of the tail is found.
                                     DoneSet = (ulong)obj.mStream.BaseStream.Position;
                                 }
                             }
@@ -461,14 +462,14 @@ namespace PrinoVex.Product.BKFRepair
                                     index = -1;
                                 }
 
-                                // Partial mode stops at one set fewer than PartialScanValue. For
-                                // example, a value of 5 ends the search once 4 offsets are listed.
-                                // The break leaves only the inner do-while.
+                                // Partial mode reads PartialScanValue sets, so the search ends once
+                                // one offset more is listed, the end of the last set read. For
+                                // example, a value of 5 ends it once 6 offsets are listed.
                                 if (this.PartialScanValue > 0) // for partial scanning determine when the SSET count reaches to the %
                                 {
-                                    if (this.SSETList.Count == this.PartialScanValue - 1)
+                                    if (this.SSETList.Count >= this.PartialScanValue + 1)
                                     {
-                                        break;
+                                        return;
                                     }
                                 }
 
@@ -499,6 +500,7 @@ namespace PrinoVex.Product.BKFRepair
 		public TapesSection ReadPartialBKFFile(int p_RangeFrom, int p_RangeTo)
 		{
 			int perc = 0;
+			StopLoading = false;
 			// Both bounds are whole percentages with From < To. Any other input skips the scan,
 			// and the method returns null.
 			if (p_RangeFrom >= 0 && p_RangeTo > 0 && p_RangeFrom < p_RangeTo)
@@ -515,6 +517,7 @@ namespace PrinoVex.Product.BKFRepair
 				{
 					root = new TapesSection("Recovered Folder", DataSetType.Root, 0);
 					
+					mStream.PercentDone-=new NTBackupStream.OnPercentDone(this.mStream_PercentDone);
 					mStream.PercentDone+=new NTBackupStream.OnPercentDone(this.mStream_PercentDone);
 
 					UInt64 ScanFrom;
@@ -782,6 +785,7 @@ namespace PrinoVex.Product.BKFRepair
 			HeaderDescriptorBlock Header = null;
 			
 			mCancel = false;
+			StopLoading = false;
 			
 			//-----checking header first----------
 			object obj = mStream.ReadDBLK();
@@ -847,6 +851,7 @@ namespace PrinoVex.Product.BKFRepair
 			TotalDone = (UInt64)CurPosOfMainStream;
 			PrinoVex.outlook_bkf.DataSetBlockType setType = PrinoVex.outlook_bkf.DataSetBlockType.MTF_SSET;
 			TapeBlockData Data = new TapeBlockData();
+			mStream.PercentDone -= new NTBackupStream.OnPercentDone(this.mStream_PercentDone);
 			mStream.PercentDone += new NTBackupStream.OnPercentDone(this.mStream_PercentDone);
 
 			// TotalSize is appended as an end sentinel after the set offsets.
@@ -888,15 +893,17 @@ namespace PrinoVex.Product.BKFRepair
 				// both the start offset and the block type the main loop starts with.
 				if (Result.Contains("DIRB") == true)
 				{
-					LocalIndex = Result.IndexOf("DIRB");
+					int FoundIndex = Result.IndexOf("DIRB");
 					mStream.BaseStream.Position = CurrPos;
 					// Seeks back from the end of the window to the start of the match. For
 					// example, with 1,048,576 bytes read and a match at 100, the seek is
 					// -1,048,476.
-					mStream.BaseStream.Seek(-(GlobalBlockSize - LocalIndex), SeekOrigin.Current);
+					mStream.BaseStream.Seek(-(GlobalBlockSize - FoundIndex), SeekOrigin.Current);
 					try
 					{
 						FolderBlock data = (FolderBlock) mStream.ReadDBLK1();
+						// A DIRB that does not parse sets neither the start offset nor the type.
+						LocalIndex = FoundIndex;
 						setTypetemp = PrinoVex.outlook_bkf.DataSetBlockType.MTF_DIRB;
 						HeaderFound = true;
 					}
@@ -1002,12 +1009,13 @@ namespace PrinoVex.Product.BKFRepair
 					try
 					{
 						GlobalData.Corrupted = false;
-						// A failed read leaves Data holding the previous block. The cast in the
-						// switch may then throw and end the scan.
 						Data = mStream.ReadDBLK();
 					}
 					catch (Exception)
 					{
+						// A block that fails to read adds no node: it is passed over as a corrupt
+						// block, and the next type is peeked from where the read stopped.
+						setType = PrinoVex.outlook_bkf.DataSetBlockType.MTF_CFIL;
 					}
 
 					set = null;
@@ -1361,6 +1369,7 @@ namespace PrinoVex.Product.BKFRepair
 			HeaderDescriptorBlock Header = null;
 
 			mCancel = false;
+			StopLoading = false;
 
 			//-----checking header first----------
 			object obj = mStream.ReadDBLK();
@@ -1435,6 +1444,7 @@ namespace PrinoVex.Product.BKFRepair
 			TotalDone = (UInt64)CurPosOfMainStream;
 			PrinoVex.outlook_bkf.DataSetBlockType setType = PrinoVex.outlook_bkf.DataSetBlockType.MTF_SSET;
 			TapeBlockData Data = new TapeBlockData();
+			mStream.PercentDone -= new NTBackupStream.OnPercentDone(this.mStream_PercentDone);
 			mStream.PercentDone += new NTBackupStream.OnPercentDone(this.mStream_PercentDone);
 
 			// TotalSize is added last as the end bound for the last set's range.
@@ -1468,12 +1478,13 @@ namespace PrinoVex.Product.BKFRepair
 
 				if (Result.Contains("DIRB") == true)
 				{
-					LocalIndex = Result.IndexOf("DIRB");
+					int FoundIndex = Result.IndexOf("DIRB");
 					mStream.BaseStream.Position = CurrPos;
-					mStream.BaseStream.Seek(-(GlobalBlockSize - LocalIndex), SeekOrigin.Current);
+					mStream.BaseStream.Seek(-(GlobalBlockSize - FoundIndex), SeekOrigin.Current);
 					try
 					{
 						FolderBlock data = (FolderBlock) mStream.ReadDBLK1();
+						LocalIndex = FoundIndex;
 						setTypetemp = PrinoVex.outlook_bkf.DataSetBlockType.MTF_DIRB;
 						HeaderFound = true;
 					}
@@ -1557,7 +1568,7 @@ namespace PrinoVex.Product.BKFRepair
 
 			// i indexes SSETList. Each pass reads the blocks from entry i up to entry i+1.
 			int i = 0;
-			while (TotalDone < TotalSize && !GlobalData.StopProcessing)
+			while (TotalDone < TotalSize && !GlobalData.StopProcessing && !StopLoading)
 			{
 				if (i >= SSETList.Count)
 				{
@@ -1617,6 +1628,7 @@ namespace PrinoVex.Product.BKFRepair
 							}
 							catch (Exception)
 							{
+								setType = PrinoVex.outlook_bkf.DataSetBlockType.MTF_CFIL;
 							}
 
 							set = null;
@@ -1881,10 +1893,7 @@ namespace PrinoVex.Product.BKFRepair
 							perc = (int)((float)mLastPos / (float)mStream.BaseStream.Length * 100);
 							if (perc >= 0 && perc <= 100)
 								mProgressChange(perc, TotalDone, TotalSize);
-							// The partial limit is used here both as a percentage and, below, as a
-							// set count.
-							if (PartialScanValue > 0 && perc >= PartialScanValue)
-								break;
+							// The partial limit is a set count here, checked below after each set.
 							if (StopLoading == true)
 							{
 								break;
@@ -1903,8 +1912,8 @@ namespace PrinoVex.Product.BKFRepair
 					i++;
 					if (m_PartialScanValue > 0)
 					{
-						// Like the search, partial mode stops after PartialScanValue minus 1 sets.
-						if (i == m_PartialScanValue - 1)
+						// Partial mode stops after PartialScanValue sets.
+						if (i == m_PartialScanValue)
 						{
 							break;
 						}
@@ -1921,9 +1930,9 @@ namespace PrinoVex.Product.BKFRepair
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void CancelRead()
 		{
-			// Only sets the flag. The read loops shown check StopLoading and
-			// GlobalData.StopProcessing, not mCancel.
+			// The read loops check StopLoading, so setting it ends the scan after the block being read.
 			mCancel = true;
+			StopLoading = true;
 		}
 		
 		/// <summary>
@@ -1948,9 +1957,10 @@ namespace PrinoVex.Product.BKFRepair
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Close()
 		{
-			// The finalizer calls this too, so it runs even when Open was never called. mStream is
-			// then null.
-			mStream.Close();
+			// The finalizer calls this too, so it runs even when Open was never called or threw,
+			// and there is no stream to close.
+			if (mStream != null)
+				mStream.Close();
 		}
 
         /// <summary>

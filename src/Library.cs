@@ -2,6 +2,8 @@ using System;
 using System.Text;
 using System.IO;
 using System.Configuration;
+using System.Collections.Generic;
+using System.Security;
 
 
 namespace PrinoVex.Product.BKFRepair
@@ -47,8 +49,10 @@ namespace PrinoVex.Product.BKFRepair
                     {
                         try
                         {
-                            // Only subdirectories are searched, so .bkf files lying directly in a
-                            // drive root are not listed.
+                            // The files lying directly in the drive root, then those of each
+                            // subdirectory.
+                            foreach (string fileName in Directory.GetFiles(tempFileName, "*.bkf"))
+                                sb.AppendFormat("<FILE>{0}</FILE>", SecurityElement.Escape(fileName));
                             string[] DirList = Directory.GetDirectories(tempFileName);
 
                             foreach (string strData in DirList)
@@ -58,9 +62,9 @@ namespace PrinoVex.Product.BKFRepair
                                 MSBackupFileList = new string[0];
                                 try
                                 {
-                                    // One unreadable folder anywhere below aborts the search for
-                                    // this whole top-level directory.
-                                    MSBackupFileList = Directory.GetFiles(strData, "*.bkf", SearchOption.AllDirectories);
+                                    // An unreadable folder below is passed over; the others are
+                                    // still searched.
+                                    MSBackupFileList = GetBKFFiles(strData);
                                 }
                                 catch (Exception e1) 
                                 {
@@ -72,9 +76,8 @@ namespace PrinoVex.Product.BKFRepair
                                 {
                                     foreach (string fileName in MSBackupFileList)
                                     {
-                                        // File names are written without escaping, so a name
-                                        // holding '<' or '&' breaks the XML.
-                                        sb.AppendFormat("<FILE>{0}</FILE>", fileName);
+                                        // A name holding '<' or '&' is escaped, so the XML stays whole.
+                                        sb.AppendFormat("<FILE>{0}</FILE>", SecurityElement.Escape(fileName));
                                     }
                                 }
                             }
@@ -87,10 +90,9 @@ namespace PrinoVex.Product.BKFRepair
                     sb.Append("</MSBACKUP>");
                     sb.ToString();
 
-                    // A failure before Close leaves the file handle open until finalization.
-                    StreamWriter sw = new StreamWriter(filename);
-                    sw.WriteLine(sb.ToString());
-                    sw.Close();
+                    // The file is closed even when the write fails.
+                    using (StreamWriter sw = new StreamWriter(filename))
+                        sw.WriteLine(sb.ToString());
 
                 }
             }
@@ -100,5 +102,26 @@ namespace PrinoVex.Product.BKFRepair
             
             }
         }   
+
+        /// <summary>
+        /// Lists the BKF files of a folder and of every folder below it that can be read; a folder
+        /// that can't be read is passed over.
+        /// </summary>
+        /// <param name="Folder">the folder to search</param>
+        /// <returns>the full names of the BKF files found</returns>
+        private static string[] GetBKFFiles(string Folder)
+        {
+            List<string> Files = new List<string>();
+            try
+            {
+                Files.AddRange(Directory.GetFiles(Folder, "*.bkf"));
+                foreach (string SubFolder in Directory.GetDirectories(Folder))
+                    Files.AddRange(GetBKFFiles(SubFolder));
+            }
+            catch (Exception)
+            {
+            }
+            return Files.ToArray();
+        }
     }
 }

@@ -534,8 +534,11 @@ namespace PrinoVex.Product.BKFRepair
 				default :
 				{//Default Case Body
 					byte[] ActualRead = new byte[4096];
-					BaseStream.Read( ActualRead, 0, 4096 );
-					while ( BaseStream.Position < BaseStream.Length )
+					// Count is what the read gave, less than 4096 at the end of the file; only that
+					// much of the chunk is searched. A read of three bytes or fewer holds only the
+					// overlap kept from the chunk before, so the last chunk is searched too.
+					Int32 Count = BaseStream.Read( ActualRead, 0, 4096 );
+					while ( Count > 3 )
 					{
 						if ( GlobalData.StopProcessing == true )
 						{
@@ -551,7 +554,7 @@ namespace PrinoVex.Product.BKFRepair
 						Int32 StarTMin = 4096 + 1;
 						// ASCII decoding gives one char per byte, so an IndexOf result is also the
 						// byte offset inside the chunk.
-						String ActualString = Encoding.ASCII.GetString(ActualRead);
+						String ActualString = Encoding.ASCII.GetString(ActualRead, 0, Count);
 						if ( ActualString.Contains( "FILE" ) == true )
 						{
 							StartFile = ActualString.IndexOf( "FILE" );
@@ -585,11 +588,16 @@ namespace PrinoVex.Product.BKFRepair
 							StarTMin = System.Math.Min( StarTMin, iSFMB );
 						}
 
-						// An ETED match returns at once, before any earlier tag in the same chunk
-						// is used, and the position is left after the scanned chunk.
+						// An ETED match that comes before the other tags in the chunk returns at
+						// once, with the position left on it.
 						if ( ActualString.Contains( "ETED" ) == true )
 						{
-							return DataSetBlockType.MTF_ETED;
+							Int32 iETED = ActualString.IndexOf( "ETED" );
+							if ( iETED < StarTMin )
+							{
+								BaseStream.Seek(-(Count-iETED),SeekOrigin.Current);
+								return DataSetBlockType.MTF_ETED;
+							}
 						}
 
 						// IndexOf gives only the first occurrence of each tag, so the earliest of
@@ -599,17 +607,17 @@ namespace PrinoVex.Product.BKFRepair
 						{
 							IsCorrupted = true;
 							GlobalData.Corrupted = true;
-							// After a full read the position is at the chunk end, so going back
-							// 4096 - StarTMin lands on the tag. For StarTMin 100 that is a seek of
-							// -3996.
-							BaseStream.Seek(-(4096-StarTMin),SeekOrigin.Current);
+							// After the read the position is at the chunk end, so going back
+							// Count - StarTMin lands on the tag. For a full chunk and StarTMin 100
+							// that is a seek of -3996.
+							BaseStream.Seek(-(Count-StarTMin),SeekOrigin.Current);
 							break;
 						}
 						// Stepping back three bytes overlaps consecutive chunks. A four-byte tag
 						// split across a chunk boundary is therefore still found whole in the next
 						// chunk.
 						BaseStream.Seek(-3,SeekOrigin.Current);
-						BaseStream.Read( ActualRead, 0, 4096 );
+						Count = BaseStream.Read( ActualRead, 0, 4096 );
                         if ( m_PercentDone != null )
                         {
                             ulong Position = ( ulong )BaseStream.Position;

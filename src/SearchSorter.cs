@@ -90,7 +90,8 @@ namespace PrinoVex.Product.BKFRepair
 
                     }
              }
-            return 1;
+            // Any other column has no rule: every pair counts as equal.
+            return 0;
         }
 
         /// <summary>

@@ -6,7 +6,7 @@ namespace PrinoVex.Product.BKFRepair
 {
     /// <summary>
     /// Sorts ListView rows by the column in Column; only columns 1 to 4 have a rule, and any other
-    /// column makes Compare return 1 for every pair.
+    /// column makes Compare return 0 for every pair, so those rows all count as equal.
     /// </summary>
     public class Sorter : IComparer
     {
@@ -92,7 +92,7 @@ namespace PrinoVex.Product.BKFRepair
                     }
              }
             // Reached only for a column outside 1 to 4, so no ordering is defined there.
-            return 1;
+            return 0;
         }
 
         /// <summary>

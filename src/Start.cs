@@ -35,7 +35,7 @@ namespace PrinoVex.Product.BKFRepair
                 myProcess.Kill();
 
             }
-            catch (Exception) { }
+            catch (Exception e) { Gadgets.Util.ShowAlert(Message.CAPTION, e.Message); }
         }
 
         static bool IsLicensee()

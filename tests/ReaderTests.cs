@@ -80,6 +80,20 @@ namespace PrinoVex.Product.BKFRepair.Tests
             Reader = Mtf.Open(Damage, Damage);
             Assert.Equal(DataSetBlockType.MTF_INVALID, Reader.PeekNextBlockType());
             Assert.Equal(Reader.BaseStream.Length, Reader.BaseStream.Position);
+
+            // the tag lies in the last chunk read before the end of the file
+            Reader = Mtf.Open(Damage, Mtf.Folder("Docs\0"));
+            Assert.Equal(DataSetBlockType.MTF_DIRB, Reader.PeekNextBlockType());
+            Assert.Equal(4094, Reader.BaseStream.Position);
+
+            // ETED: only when no other tag comes first, and the position is left on it
+            byte[] Eted = Retype(Mtf.Volume("D:"), "ETED");
+            Reader = Mtf.Open(new byte[100], Mtf.Folder("Docs\0"), Eted);
+            Assert.Equal(DataSetBlockType.MTF_DIRB, Reader.PeekNextBlockType());
+            Assert.Equal(100, Reader.BaseStream.Position);
+            Reader = Mtf.Open(Eted, Damage);
+            Assert.Equal(DataSetBlockType.MTF_ETED, Reader.PeekNextBlockType());
+            Assert.Equal("D:", ((VolumeBlock)Reader.ReadDBLK()).DeviceName);
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
@@ -94,6 +95,46 @@ namespace PrinoVex.Product.BKFRepair.Tests
         }
 
         [Fact]
+        public void DeepScan_WithNoRefreshUIHandler_EndsOnAFileOver300MB()
+        {
+            string Name = Mtf.Write(System.IO.File.ReadAllBytes("default.bkf"));
+            try
+            {
+                using (FileStream Grow = new FileStream(Name, FileMode.Open))
+                    Grow.SetLength(300L << 20);
+                GlobalData.StopProcessing = false;
+                BKFFile File = new BKFFile(Name);
+                File.OnProgressChange += delegate (int Progress, UInt64 Done, UInt64 Size) { };
+                TapesSection Root = null;
+                Thread Scan = new Thread(delegate () { Root = File.ReadBKFFileDeepScan(); });
+                Scan.IsBackground = true;
+                Scan.Start();
+                Assert.True(Scan.Join(120000));
+                Assert.Equal(new string[] { "Set: 1 - Set 1", "Set: 2 - Set 2" }, Texts(Root));
+                File.Close();
+            }
+            finally
+            {
+                System.IO.File.Delete(Name);
+            }
+        }
+
+        [Fact]
+        public void DeepScan_StopLoadingEndsEverySet_AndANewScanClearsIt()
+        {
+            BKFFile File = Open("default.bkf");
+            File.FolderCountChange = delegate (int Count, TapesSection Node) { File.StopLoading = true; };
+            TapesSection Root = Scan(File, 1);
+            Assert.Equal(new string[] { "Set: 1 - Set 1" }, Texts(Root));
+            Assert.Equal(new string[] { "\\" }, Texts(Root.Nodes[0].Nodes[0]));
+
+            File.FolderCountChange = null;
+            Root = Scan(File, 1);
+            Assert.Equal(new string[] { "Set: 1 - Set 1", "Set: 2 - Set 2" }, Texts(Root));
+            Assert.Equal(new string[] { "hello.txt", "report.doc" }, Texts(Root.Nodes[1].Nodes[0].Nodes[1]));
+        }
+
+        [Fact]
         public void DeepScan_OverADamagedVolume_RecoversItsFolders()
         {
             TapesSection Root = Scan(Open("damage.bkf"), 1);
@@ -119,15 +160,17 @@ namespace PrinoVex.Product.BKFRepair.Tests
         }
 
         [Fact]
-        public void PartialScanValue_StopsAQuickScanAtThePercent_AndADeepScanAfterThatManySetsLessOne()
+        public void PartialScanValue_StopsAQuickScanAtThePercent_AndADeepScanAfterThatManySets()
         {
             BKFFile File = Open("default.bkf");
             File.PartialScanValue = 50;
             Assert.Equal(new string[] { "Set: 1 - Set 1" }, Texts(Scan(File, 0)));
 
             File = Open("default.bkf");
-            File.PartialScanValue = 2;
-            Assert.Equal(new string[] { "Set: 1 - Set 1" }, Texts(Scan(File, 1)));
+            File.PartialScanValue = 1;
+            TapesSection Root = Scan(File, 1);
+            Assert.Equal(new string[] { "Set: 1 - Set 1" }, Texts(Root));
+            Assert.Equal(new string[] { "hello.txt", "report.doc" }, Texts(Root.Nodes[0].Nodes[0].Nodes[1]));
         }
 
         [Fact]
@@ -139,6 +182,35 @@ namespace PrinoVex.Product.BKFRepair.Tests
             GlobalData.StopProcessing = false;
             Assert.Equal("Weekly backup", Root.Text);
             Assert.Empty(Root.Nodes);
+
+            File = Open("default.bkf");
+            File.FolderCountChange = delegate (int Count, TapesSection Node) { File.CancelRead(); };
+            Root = Scan(File, 0);
+            Assert.Equal(new string[] { "Set: 1 - Set 1" }, Texts(Root));
+            Assert.Equal(new string[] { "\\" }, Texts(Root.Nodes[0].Nodes[0]));
+        }
+
+        [Fact]
+        public void QuickScan_OverBlocksThatFailToRead_GoesOnAtTheNextBlock()
+        {
+            // the name's size is over 50000: the read throws
+            byte[] Bad = Mtf.File("bad.txt", new byte[] { 1 });
+            BitConverter.GetBytes((ushort)60000).CopyTo(Bad, 84);
+            TapesSection Root = Scan(Open(Mtf.Write(Mtf.Set(1, "Set 1"), Mtf.Volume("C:"), Mtf.Folder("Docs\0"), Bad, Mtf.File("good.txt", new byte[] { 2 }))), 0);
+            Assert.Equal(new string[] { "good.txt" }, Texts(Root.Nodes[0].Nodes[0].Nodes[0]));
+
+            // a size over 3 TiB: the first DIRB does not parse as a start, the set after it does
+            byte[] BadFolder = Mtf.Folder("Old\0");
+            BitConverter.GetBytes(5UL << 40).CopyTo(BadFolder, 12);
+            Root = Scan(Open(Mtf.Write(BadFolder, Mtf.Set(1, "Set 1"), Mtf.Volume("C:"), Mtf.Folder("Docs\0"), Mtf.File("a.txt", new byte[] { 1 }))), 0);
+            Assert.Equal(new string[] { "Set: 1 - Set 1" }, Texts(Root));
+            Assert.Equal(new string[] { "a.txt" }, Texts(Root.Nodes[0].Nodes[0].Nodes[0]));
+        }
+
+        [Fact]
+        public void Close_WithNoStreamOpen_AsTheFinalizerCallsIt_DoesNothing()
+        {
+            new BKFFile().Close();
         }
     }
 }
