@@ -465,7 +465,7 @@ namespace PrinoVex.Product.BKFRepair
                                 // Partial mode reads PartialScanValue sets, so the search ends once
                                 // one offset more is listed, the end of the last set read. For
                                 // example, a value of 5 ends it once 6 offsets are listed.
-                                if (this.PartialScanValue > 0) // for partial scanning determine when the SSET count reaches to the %
+                                if (this.PartialScanValue > 0) // for partial scanning determine when the SSET count reaches the value
                                 {
                                     if (this.SSETList.Count >= this.PartialScanValue + 1)
                                     {
