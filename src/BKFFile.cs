@@ -43,8 +43,7 @@ namespace PrinoVex.Product.BKFRepair
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                int ReturnValue = m_PartialScanValue;
-                return ReturnValue;
+                return m_PartialScanValue;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
@@ -82,8 +81,7 @@ namespace PrinoVex.Product.BKFRepair
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                bool ReturnValue = m_StopLoading;
-                return ReturnValue;
+                return m_StopLoading;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
@@ -104,8 +102,7 @@ namespace PrinoVex.Product.BKFRepair
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                NTBackupStream ReturnValue = mStream;
-                return ReturnValue;
+                return mStream;
             }
         }
 		/// <summary>
@@ -157,8 +154,7 @@ namespace PrinoVex.Product.BKFRepair
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                int ReturnValue = m_ScanRangeFrom;
-                return ReturnValue;
+                return m_ScanRangeFrom;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
@@ -175,8 +171,7 @@ namespace PrinoVex.Product.BKFRepair
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                int ReturnValue = m_ScanRangeTo;
-                return ReturnValue;
+                return m_ScanRangeTo;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
