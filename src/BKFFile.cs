@@ -1940,7 +1940,7 @@ namespace PrinoVex.Product.BKFRepair
 			mStream = new NTBackupStream(Filename);
 			
 			// One hundredth of the length, in bytes. For example, a 5,000 byte file gives 50.
-			mIncrement = (long) (mStream.BaseStream.Length / 100);
+			mIncrement = mStream.BaseStream.Length / 100;
 			mLastPos = 0;
 			mCancel = false;
 			TotalSize = (UInt64)mStream.BaseStream.Length;

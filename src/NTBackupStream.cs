@@ -820,7 +820,7 @@ namespace PrinoVex.Product.BKFRepair
 			Int64 OldPosition =  BaseStream.Position;
 
 			UInt16 SIZE =  this.ReadUInt16();
-			Int64 OFFS = (Int64)this.ReadUInt16();
+			Int64 OFFS = this.ReadUInt16();
 
 			BaseStream.Seek(StartPosition + OFFS,SeekOrigin.Begin);
 
@@ -835,7 +835,7 @@ namespace PrinoVex.Product.BKFRepair
 
 			if (Type == StringCodeType.ANSI)
 			{//ANSI
-				Byte[] BytesRead = this.ReadBytes((int)SIZE);
+				Byte[] BytesRead = this.ReadBytes(SIZE);
 				ASCIIEncoding Encoder = new ASCIIEncoding();
 				Data = Encoder.GetString(BytesRead);
 			}//ANSI
@@ -843,7 +843,7 @@ namespace PrinoVex.Product.BKFRepair
 			{//Unicode
 				// UnicodeEncoding here is UTF-16 little-endian and SIZE counts bytes. A size of 10
 				// therefore yields 5 characters.
-				Byte[] BytesRead = this.ReadBytes((int)SIZE);
+				Byte[] BytesRead = this.ReadBytes(SIZE);
 				UnicodeEncoding Encoder = new UnicodeEncoding();
 				Data = Encoder.GetString(BytesRead);
 			}//Unicode
@@ -917,12 +917,12 @@ namespace PrinoVex.Product.BKFRepair
 				// The five bytes form a 40-bit big-endian field: year 14 bits, month 4, day 5,
 				// hour 5, minute 6, second 6. For example, 1F 50 DE A7 AD decodes to 2004-03-15
 				// 10:30:45.
-				Int32 Year		= (Int32)((InitialByte << 6) | (SecondByte>>2));
-				Int32 Month		= (Int32)(((SecondByte & 0x03) << 2) | (ThirdByte>>6));
-				Int32 Day		= (Int32)((ThirdByte & 0x3e)>>1);
-				Int32 Hour		= (Int32)(((ThirdByte & 0x01) << 4) | (FourByte >> 4));
-				Int32 Minute	= (Int32)(((FourByte & 0x0f)  << 2)  | (FifthByte >> 6));
-				Int32 Second	= (Int32)((FifthByte & 0x3f));
+				Int32 Year		= (InitialByte << 6) | (SecondByte>>2);
+				Int32 Month		= ((SecondByte & 0x03) << 2) | (ThirdByte>>6);
+				Int32 Day		= (ThirdByte & 0x3e)>>1;
+				Int32 Hour		= ((ThirdByte & 0x01) << 4) | (FourByte >> 4);
+				Int32 Minute	= ((FourByte & 0x0f)  << 2)  | (FifthByte >> 6);
+				Int32 Second	= FifthByte & 0x3f;
 
 				return new DateTime(Year,Month,Day,Hour,Minute,Second);
 			}

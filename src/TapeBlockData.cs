@@ -217,7 +217,7 @@ namespace PrinoVex.Product.BKFRepair
                                 {
 
                                     long pos = Reader.BaseStream.Seek(-500, SeekOrigin.Current);
-                                    BKFFile.BackTrackedOffset.Add((long)Reader.BaseStream.Position);
+                                    BKFFile.BackTrackedOffset.Add(Reader.BaseStream.Position);
                                 }
                             }
                         }
@@ -294,7 +294,7 @@ namespace PrinoVex.Product.BKFRepair
                     NTBackupFileDataStream stream = new NTBackupFileDataStream(Reader, TargetPath, FileName);
                     stream_PercentDone(Reader);
                     StreamType = stream.Header.StreamID;
-                    Streams.Add(stream as NTBackupDataStream);
+                    Streams.Add(stream);
                     bool Proceed = CheckStreamtype(StreamType);
                     if (Proceed)
                     {
@@ -327,7 +327,7 @@ namespace PrinoVex.Product.BKFRepair
             {
                 NTBackupVolumeDataStream stream = new NTBackupVolumeDataStream(Reader);
                 StreamType = stream.Header.StreamID;
-                Streams.Add(stream as NTBackupDataStream);
+                Streams.Add(stream);
                 // Unlike ReadStreams, this checks the id of the stream just read, so the
                 // block-header stream is added and then ends the loop.
                 bool Proceed = CheckStreamtype(StreamType);
