@@ -283,13 +283,12 @@ namespace PrinoVex.Product.BKFRepair
                         Increment = Increment % 50;
                     }
 
-                    byte[] Data = new byte[1024 * 6144];
+                    byte[] Data;
 
                     // When fewer than 6 MiB plus 32 bytes remain, this branch reads the whole tail
                     // and returns, so this is always the last pass of the outer loop.
                     if (DoneSet + (1024 * 6144) >= this.TotalSize - 32)
                     {
-                        Data = new byte[this.TotalSize - DoneSet];
                         // The read length is TotalSize minus DoneSet, so the stream position is
                         // expected to equal DoneSet here; the first pass starts at 0 and later
                         // passes set DoneSet from the stream position.
@@ -793,9 +792,6 @@ namespace PrinoVex.Product.BKFRepair
 			if (obj.GetType().ToString().Contains("HeaderDescriptorBlock") == true)
 			{
 				Header = (HeaderDescriptorBlock) obj;
-
-                // The split result is not used.
-                String[] MediaNames = Header.MediaName.Split(' ');
 
                 this.DisplayMediaName = Header.MediaName;
                 this.MediaName = Header.MediaName;
@@ -1375,8 +1371,6 @@ namespace PrinoVex.Product.BKFRepair
 			if (obj.GetType().ToString().Contains("HeaderDescriptorBlock") == true)
 			{
 				Header = (HeaderDescriptorBlock)obj;
-
-                String[] MediaNames = Header.MediaName.Split(' ');
 
                 this.DisplayMediaName = Header.MediaName;
                 this.MediaName = Header.MediaName;

@@ -496,7 +496,6 @@ namespace PrinoVex.Product.BKFRepair
 		[MethodImpl(MethodImplOptions.NoInlining)]
         public DataSetBlockType PeekNextBlockType()
 		{//
-			UInt16 Shift = 0;
 			bool IsCorrupted = false;
 			if ( (BaseStream.Position+4) >= BaseStream.Length )
 			{

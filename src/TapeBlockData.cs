@@ -142,7 +142,7 @@ namespace PrinoVex.Product.BKFRepair
         /// </summary>
         private void validStreamMarker(NTBackupStream Reader,long p_offset)
         {
-            long offset=Reader.BaseStream.Seek(p_offset,System.IO.SeekOrigin.Begin);
+            Reader.BaseStream.Seek(p_offset,System.IO.SeekOrigin.Begin);
             StreamType streamtype=(StreamType)Reader.ReadUInt32();
             Reader.BaseStream.Seek(-4,System.IO.SeekOrigin.Current);
 
@@ -216,7 +216,7 @@ namespace PrinoVex.Product.BKFRepair
                                 if (!BKFFile.BackTrackedOffset.Contains(Reader.BaseStream.Position - 500))
                                 {
 
-                                    long pos = Reader.BaseStream.Seek(-500, SeekOrigin.Current);
+                                    Reader.BaseStream.Seek(-500, SeekOrigin.Current);
                                     BKFFile.BackTrackedOffset.Add(Reader.BaseStream.Position);
                                 }
                             }
