@@ -528,15 +528,15 @@ namespace PrinoVex.Product.BKFRepair
 				}//Block Body
 				#endregion MTF_INVALID
 				// An unknown tag means the stream is in a damaged region. It is scanned forward in
-				// 4096-byte chunks for the next recognisable block tag, and the position is left
-				// on that tag.
+				// chunks of GlobalData.BufferSize bytes for the next recognisable block tag, and the
+				// position is left on that tag.
 				default :
 				{//Default Case Body
-					byte[] ActualRead = new byte[4096];
-					// Count is what the read gave, less than 4096 at the end of the file; only that
-					// much of the chunk is searched. A read of three bytes or fewer holds only the
+					byte[] ActualRead = new byte[GlobalData.BufferSize];
+					// Count is what the read gave, less than BufferSize at the end of the file; only
+					// that much of the chunk is searched. A read of three bytes or fewer holds only the
 					// overlap kept from the chunk before, so the last chunk is searched too.
-					Int32 Count = BaseStream.Read( ActualRead, 0, 4096 );
+					Int32 Count = BaseStream.Read( ActualRead, 0, GlobalData.BufferSize );
 					while ( Count > 3 )
 					{
 						if ( GlobalData.StopProcessing == true )
@@ -548,9 +548,9 @@ namespace PrinoVex.Product.BKFRepair
 						Int32 StartSSET = -1;
 						Int32 StartDIRB = -1;
 						Int32 StartVOLB = -1;
-						// 4097 is the "nothing found" value. Any real match lies in 0..4092, so
+						// BufferSize + 1 is the "nothing found" value. Any real match lies below it, so
 						// only a found tag passes the range check below.
-						Int32 StarTMin = 4096 + 1;
+						Int32 StarTMin = GlobalData.BufferSize + 1;
 						// ASCII decoding gives one char per byte, so an IndexOf result is also the
 						// byte offset inside the chunk.
 						String ActualString = Encoding.ASCII.GetString(ActualRead, 0, Count);
@@ -602,7 +602,7 @@ namespace PrinoVex.Product.BKFRepair
 						// IndexOf gives only the first occurrence of each tag, so the earliest of
 						// those first hits wins. For example, DIRB at 100 and FILE at 300 give
 						// StarTMin 100.
-						if ( StarTMin >=0 && StarTMin < 4097 )
+						if ( StarTMin >=0 && StarTMin < GlobalData.BufferSize + 1 )
 						{
 							IsCorrupted = true;
 							GlobalData.Corrupted = true;
@@ -616,7 +616,7 @@ namespace PrinoVex.Product.BKFRepair
 						// split across a chunk boundary is therefore still found whole in the next
 						// chunk.
 						BaseStream.Seek(-3,SeekOrigin.Current);
-						Count = BaseStream.Read( ActualRead, 0, 4096 );
+						Count = BaseStream.Read( ActualRead, 0, GlobalData.BufferSize );
                         if ( m_PercentDone != null )
                         {
                             ulong Position = ( ulong )BaseStream.Position;
