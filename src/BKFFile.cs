@@ -303,8 +303,8 @@ namespace PrinoVex.Product.BKFRepair
                         // Result is also a byte offset into Data.
                         string Result = System.Text.Encoding.ASCII.GetString(Data);
 
-                        long QuitLoopAfterThisValue = 0;
-                        long ba = 0;
+                        long MatchPosition = 0;
+                        long MatchEnd = 0;
 
                         do
                         {
@@ -316,10 +316,10 @@ namespace PrinoVex.Product.BKFRepair
                                 if (Result.Contains("SSET"))
                                 {
                                     index = Result.IndexOf("SSET");
-                                    ba = index + 4;
-                                    string temp = Result.Substring((int)ba);
+                                    MatchEnd = index + 4;
+                                    string AfterMatch = Result.Substring((int)MatchEnd);
 
-                                    Result = Result.Substring(0, (int)ba - 4) + "xxxx" + temp;
+                                    Result = Result.Substring(0, (int)MatchEnd - 4) + "xxxx" + AfterMatch;
 
                                     // Rewinds to the end of the buffer so the backward seek below
                                     // is measured from a fixed point on every pass.
@@ -333,7 +333,7 @@ namespace PrinoVex.Product.BKFRepair
                                     // bytes read and a match at index 200, the seek is -800.
                                     obj.mStream.BaseStream.Seek(-(Data.Length - index), SeekOrigin.Current);
 
-                                    QuitLoopAfterThisValue = obj.mStream.BaseStream.Position;
+                                    MatchPosition = obj.mStream.BaseStream.Position;
 
                                     // The first four bytes of the match are read as a block type,
                                     // so only a real SSET block header goes on to the checks
@@ -355,7 +355,7 @@ namespace PrinoVex.Product.BKFRepair
                                         // filters out "SSET" text inside file data.
                                         if (PossibleSignature == 0 || PossibleSignature == 0x44425453 || PossibleStreamSignature == 0 || PossibleStreamSignature == 0x44425453)
                                         {
-                                            obj.mStream.BaseStream.Position = QuitLoopAfterThisValue;
+                                            obj.mStream.BaseStream.Position = MatchPosition;
 
                                             try
                                             {
@@ -367,9 +367,9 @@ namespace PrinoVex.Product.BKFRepair
                                                 // The Contains check stops the same offset from
                                                 // being recorded twice when it is reached again on a
                                                 // later pass.
-                                                if (!obj.SSETList.Contains(QuitLoopAfterThisValue))
+                                                if (!obj.SSETList.Contains(MatchPosition))
                                                 {
-                                                    obj.SSETList.Add(QuitLoopAfterThisValue);
+                                                    obj.SSETList.Add(MatchPosition);
                                                 }
                                             }
                                             catch (System.Exception)
@@ -385,7 +385,7 @@ namespace PrinoVex.Product.BKFRepair
                             catch (System.Exception)
                             { }
 
-                        } while (Result.Contains("SSET") && QuitLoopAfterThisValue != 0);
+                        } while (Result.Contains("SSET") && MatchPosition != 0);
                         return;
                     }
                     else
@@ -399,8 +399,8 @@ namespace PrinoVex.Product.BKFRepair
 
                         string Result = System.Text.Encoding.ASCII.GetString(Data);
 
-                        long ba = 0;
-                        long QuitLoopAfterThisValue = 0;
+                        long MatchEnd = 0;
+                        long MatchPosition = 0;
 
                         do
                         {
@@ -409,10 +409,10 @@ namespace PrinoVex.Product.BKFRepair
                                 if (Result.Contains("SSET"))
                                 {
                                     index = Result.IndexOf("SSET");
-                                    ba = index + 4;
-                                    string temp = Result.Substring((int)ba);
+                                    MatchEnd = index + 4;
+                                    string AfterMatch = Result.Substring((int)MatchEnd);
 
-                                    Result = Result.Substring(0, (int)ba - 4) + "xxxx" + temp;
+                                    Result = Result.Substring(0, (int)MatchEnd - 4) + "xxxx" + AfterMatch;
 
                                     obj.mStream.BaseStream.Position = CurrPos;
                                 }
@@ -424,7 +424,7 @@ namespace PrinoVex.Product.BKFRepair
                                 {
                                     obj.mStream.BaseStream.Seek(-((1024 * 6144) - index), System.IO.SeekOrigin.Current);
 
-                                    QuitLoopAfterThisValue = obj.mStream.BaseStream.Position;
+                                    MatchPosition = obj.mStream.BaseStream.Position;
 
                                     PrinoVex.outlook_bkf.DataSetBlockType BlockType = (PrinoVex.outlook_bkf.DataSetBlockType)obj.mStream.ReadUInt32();
 
@@ -437,7 +437,7 @@ namespace PrinoVex.Product.BKFRepair
 
                                         if (PossibleSignature == 0 || PossibleSignature == 0x44425453 || PossibleStreamSignature == 0 || PossibleStreamSignature == 0x44425453)
                                         {
-                                            obj.mStream.BaseStream.Position = QuitLoopAfterThisValue;
+                                            obj.mStream.BaseStream.Position = MatchPosition;
 
                                             try
                                             {
@@ -445,7 +445,7 @@ namespace PrinoVex.Product.BKFRepair
 
                                                 // Unlike the tail branch, this path adds the offset
                                                 // without checking for duplicates.
-                                                obj.SSETList.Add(QuitLoopAfterThisValue);
+                                                obj.SSETList.Add(MatchPosition);
 
                                             }
                                             catch (System.Exception)
@@ -471,7 +471,7 @@ namespace PrinoVex.Product.BKFRepair
                             catch (System.Exception)
                             { }
 
-                        } while (Result.Contains("SSET") && QuitLoopAfterThisValue != 0);
+                        } while (Result.Contains("SSET") && MatchPosition != 0);
 
                         // The next window starts where the last seek and read left the stream, so
                         // it may overlap the window just scanned.

@@ -45,17 +45,17 @@ namespace PrinoVex.Product.BKFRepair
                     string[] MSBackupFileList;
 
                     sb.Append("<MSBACKUP>");
-                    foreach (string tempFileName in DriveList)
+                    foreach (string DriveName in DriveList)
                     {
                         try
                         {
                             // The files lying directly in the drive root, then those of each
                             // subdirectory.
-                            foreach (string fileName in Directory.GetFiles(tempFileName, "*.bkf"))
+                            foreach (string fileName in Directory.GetFiles(DriveName, "*.bkf"))
                                 sb.AppendFormat("<FILE>{0}</FILE>", SecurityElement.Escape(fileName));
-                            string[] DirList = Directory.GetDirectories(tempFileName);
+                            string[] DirList = Directory.GetDirectories(DriveName);
 
-                            foreach (string strData in DirList)
+                            foreach (string FolderName in DirList)
                             {
                                 // Reset first so a failed search adds nothing for this directory
                                 // while the others still get scanned.
@@ -64,7 +64,7 @@ namespace PrinoVex.Product.BKFRepair
                                 {
                                     // An unreadable folder below is passed over; the others are
                                     // still searched.
-                                    MSBackupFileList = GetBKFFiles(strData);
+                                    MSBackupFileList = GetBKFFiles(FolderName);
                                 }
                                 catch (Exception e1) 
                                 {

@@ -67,14 +67,14 @@ namespace PrinoVex.Product.BKFRepair
 				}// Case Body
 				#endregion MTF_VOLB
 
-				#region MTF_DIrB
+				#region MTF_DIRB
 
 				case DataSetBlockType.MTF_DIRB:
                 {// Case Body
                     FolderBlock DIRB = new FolderBlock(this);
                     return DIRB;
 				}// Case Body
-				#endregion MTF_DIrB
+				#endregion MTF_DIRB
 
 				#region MTF_FILE
 
@@ -170,14 +170,14 @@ namespace PrinoVex.Product.BKFRepair
 				}// Case Body
 				#endregion MTF_VOLB
 
-				#region MTF_DIrB
+				#region MTF_DIRB
 
 				case DataSetBlockType.MTF_DIRB:
                 {// Case Body
                     FolderBlock DIRB = new FolderBlock(this);
                     return DIRB;
 				}// Case Body
-				#endregion MTF_DIrB
+				#endregion MTF_DIRB
 
 				#region MTF_FILE
 
@@ -302,14 +302,14 @@ namespace PrinoVex.Product.BKFRepair
 				}// Case Body
 				#endregion MTF_VOLB
 
-				#region MTF_DIrB
+				#region MTF_DIRB
 
 				case DataSetBlockType.MTF_DIRB:
                 {// Case Body
                     FolderBlock DIRB = new FolderBlock(this);
                     return DIRB;
 				}// Case Body
-				#endregion MTF_DIrB
+				#endregion MTF_DIRB
 
 				#region MTF_FILE
 
@@ -419,14 +419,14 @@ namespace PrinoVex.Product.BKFRepair
 				}// Case Body
 				#endregion MTF_VOLB
 
-				#region MTF_DIrB
+				#region MTF_DIRB
 
 				case DataSetBlockType.MTF_DIRB:
                 {// Case Body
                     FolderBlock DIRB = new FolderBlock(this);
                     return DIRB;
 				}// Case Body
-				#endregion MTF_DIrB
+				#endregion MTF_DIRB
 
 				#region MTF_CFIL
 
@@ -510,7 +510,7 @@ namespace PrinoVex.Product.BKFRepair
 
 			switch( DBType )
 			{//Switch
-				#region MTF_INVALID
+				#region Known block tags
 				case DataSetBlockType.MTF_VOLB:
 			    case DataSetBlockType.MTF_SFMB:
 			    case DataSetBlockType.MTF_ESET:
@@ -526,7 +526,7 @@ namespace PrinoVex.Product.BKFRepair
 			    {//Block Body
 					return DBType;
 				}//Block Body
-				#endregion MTF_INVALID
+				#endregion Known block tags
 				// An unknown tag means the stream is in a damaged region. It is scanned forward in
 				// chunks of GlobalData.BufferSize bytes for the next recognisable block tag, and the
 				// position is left on that tag.
@@ -550,41 +550,41 @@ namespace PrinoVex.Product.BKFRepair
 						Int32 StartVOLB = -1;
 						// BufferSize + 1 is the "nothing found" value. Any real match lies below it, so
 						// only a found tag passes the range check below.
-						Int32 StarTMin = GlobalData.BufferSize + 1;
+						Int32 StartMin = GlobalData.BufferSize + 1;
 						// ASCII decoding gives one char per byte, so an IndexOf result is also the
 						// byte offset inside the chunk.
 						String ActualString = Encoding.ASCII.GetString(ActualRead, 0, Count);
 						if ( ActualString.Contains( "FILE" ) == true )
 						{
 							StartFile = ActualString.IndexOf( "FILE" );
-							StarTMin = StartFile ;
+							StartMin = StartFile ;
                         }
 						if ( ActualString.Contains( "VOLB" ) == true )
 						{
 							StartVOLB = ActualString.IndexOf( "VOLB" );
-							StarTMin = System.Math.Min( StarTMin, StartVOLB );
+							StartMin = System.Math.Min( StartMin, StartVOLB );
                         }
 						if ( ActualString.Contains( "DIRB" ) == true )
 						{
 							StartDIRB = ActualString.IndexOf( "DIRB" );
-							StarTMin = System.Math.Min( StarTMin, StartDIRB );
+							StartMin = System.Math.Min( StartMin, StartDIRB );
                         }
 						if ( ActualString.Contains( "SSET" ) == true )
 						{
 							StartSSET = ActualString.IndexOf( "SSET" );
-							StarTMin = System.Math.Min( StarTMin, StartSSET );
+							StartMin = System.Math.Min( StartMin, StartSSET );
                         }
 
 						if ( ActualString.Contains( "SFMB" ) == true )
 						{
 							Int32 iSFMB = ActualString.IndexOf( "SFMB" );
-							StarTMin = System.Math.Min( StarTMin, iSFMB );
+							StartMin = System.Math.Min( StartMin, iSFMB );
 						}
 
 						if ( ActualString.Contains( "SFMB" ) == true )
 						{
 							Int32 iSFMB = ActualString.IndexOf( "SFMB" );
-							StarTMin = System.Math.Min( StarTMin, iSFMB );
+							StartMin = System.Math.Min( StartMin, iSFMB );
 						}
 
 						// An ETED match that comes before the other tags in the chunk returns at
@@ -592,7 +592,7 @@ namespace PrinoVex.Product.BKFRepair
 						if ( ActualString.Contains( "ETED" ) == true )
 						{
 							Int32 iETED = ActualString.IndexOf( "ETED" );
-							if ( iETED < StarTMin )
+							if ( iETED < StartMin )
 							{
 								BaseStream.Seek(-(Count-iETED),SeekOrigin.Current);
 								return DataSetBlockType.MTF_ETED;
@@ -601,15 +601,15 @@ namespace PrinoVex.Product.BKFRepair
 
 						// IndexOf gives only the first occurrence of each tag, so the earliest of
 						// those first hits wins. For example, DIRB at 100 and FILE at 300 give
-						// StarTMin 100.
-						if ( StarTMin >=0 && StarTMin < GlobalData.BufferSize + 1 )
+						// StartMin 100.
+						if ( StartMin >=0 && StartMin < GlobalData.BufferSize + 1 )
 						{
 							IsCorrupted = true;
 							GlobalData.Corrupted = true;
 							// After the read the position is at the chunk end, so going back
-							// Count - StarTMin lands on the tag. For a full chunk and StarTMin 100
+							// Count - StartMin lands on the tag. For a full chunk and StartMin 100
 							// that is a seek of -3996.
-							BaseStream.Seek(-(Count-StarTMin),SeekOrigin.Current);
+							BaseStream.Seek(-(Count-StartMin),SeekOrigin.Current);
 							break;
 						}
 						// Stepping back three bytes overlaps consecutive chunks. A four-byte tag
@@ -901,12 +901,12 @@ namespace PrinoVex.Product.BKFRepair
 			Byte InitialByte	= this.ReadByte();
 			Byte SecondByte		= this.ReadByte();
 			Byte ThirdByte		= this.ReadByte();
-			Byte FourByte		= this.ReadByte();
+			Byte FourthByte		= this.ReadByte();
 			Byte FifthByte		= this.ReadByte();
 
 			// All five bytes zero means "no date" and gives default(DateTime), 0001-01-01
 			// 00:00:00. Five bytes are consumed in every case.
-			if (InitialByte == 0x00 && SecondByte == 0x00 && ThirdByte == 0x00 && FourByte == 0x00 && FifthByte  == 0x00)
+			if (InitialByte == 0x00 && SecondByte == 0x00 && ThirdByte == 0x00 && FourthByte == 0x00 && FifthByte  == 0x00)
 			{
 				return default(DateTime);
 			}
@@ -919,8 +919,8 @@ namespace PrinoVex.Product.BKFRepair
 				Int32 Year		= (InitialByte << 6) | (SecondByte>>2);
 				Int32 Month		= ((SecondByte & 0x03) << 2) | (ThirdByte>>6);
 				Int32 Day		= (ThirdByte & 0x3e)>>1;
-				Int32 Hour		= ((ThirdByte & 0x01) << 4) | (FourByte >> 4);
-				Int32 Minute	= ((FourByte & 0x0f)  << 2)  | (FifthByte >> 6);
+				Int32 Hour		= ((ThirdByte & 0x01) << 4) | (FourthByte >> 4);
+				Int32 Minute	= ((FourthByte & 0x0f)  << 2)  | (FifthByte >> 6);
 				Int32 Second	= FifthByte & 0x3f;
 
 				return new DateTime(Year,Month,Day,Hour,Minute,Second);
@@ -966,14 +966,14 @@ namespace PrinoVex.Product.BKFRepair
                     }// Case Body
                 #endregion MTF_VOLB
 
-                #region MTF_DIrB
+                #region MTF_DIRB
 
                 case DataSetBlockType.MTF_DIRB:
                     {// Case Body
                         FolderBlock DIRB = new FolderBlock(this, 0);
                         return DIRB;
                     }// Case Body
-                #endregion MTF_DIrB
+                #endregion MTF_DIRB
 
                 #region MTF_FILE
 
