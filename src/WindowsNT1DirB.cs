@@ -1,7 +1,7 @@
 namespace PrinoVex.Product.BKFRepair
 {
     /// <summary>
-    /// Windows NT (version 1) folder OS specific data; no job reads its fields, so nothing of it is read
+    /// Windows NT (version 1) folder OS specific data; nothing uses its fields, so none of them are read
     /// </summary>
     public class WindowsNT1DirB : OSBaseData
     {

@@ -7,7 +7,7 @@ using Xunit;
 namespace PrinoVex.Product.BKFRepair.Tests
 {
     /// <summary>
-    /// The reader as a library (job 12) and the rules the scans rest on
+    /// The reader as a library and the rules the scans rest on
     /// </summary>
     public class ReaderTests
     {

@@ -7,7 +7,7 @@ using Xunit;
 namespace PrinoVex.Product.BKFRepair.Tests
 {
     /// <summary>
-    /// Job 8: recovering files, as the window does it: the reader at the file's block, then
+    /// Recovering files, as the window does it: the reader at the file's block, then
     /// ReadFileDBLK with the target folder and an OnSave handler
     /// </summary>
     public class RecoverTests

@@ -7,7 +7,7 @@ using Xunit;
 namespace PrinoVex.Product.BKFRepair.Tests
 {
     /// <summary>
-    /// Jobs 2 to 6: the scans, on make-bkf.py's default file and its --damage file
+    /// The scans, on make-bkf.py's default file and its --damage file
     /// </summary>
     public class ScanTests
     {

@@ -9,7 +9,7 @@ using Xunit;
 namespace PrinoVex.Product.BKFRepair.Tests
 {
     /// <summary>
-    /// Jobs 7, 9, 10 and 11: the sorters, search, the BKF files found, and the log
+    /// The sorters, search, the BKF files found, and the log
     /// </summary>
     public class WindowTests
     {
