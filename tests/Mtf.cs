@@ -62,13 +62,13 @@ namespace PrinoVex.Product.BKFRepair.Tests
             Writer.Write(Encoding.ASCII.GetBytes(Type));
             Writer.Write(0u);
             Writer.Write((ushort)First);
-            Writer.Write((byte)14);
+            Writer.Write((byte)OSData.Windows_NT);
             Writer.Write((byte)(OsData.Length > 0 ? 1 : 0));
             Writer.Write(Size);
             Writer.Write(new byte[24]);
             Writer.Write((ushort)OsData.Length);
             Writer.Write((ushort)(OsData.Length > 0 ? OsOffset : 0));
-            Writer.Write((byte)2);
+            Writer.Write((byte)StringCodeType.Unicode);
             Writer.Write(new byte[3]);
             Writer.Write(Body);
             Writer.Write(Area.ToArray());
