@@ -840,7 +840,7 @@ namespace PrinoVex.Product.BKFRepair
 			mStream.BaseStream.Position = CurPosOfMainStream;
 
 			TotalDone = (UInt64)CurPosOfMainStream;
-			PrinoVex.outlook_bkf.DataSetBlockType setType = PrinoVex.outlook_bkf.DataSetBlockType.MTF_SSET;
+			PrinoVex.outlook_bkf.DataSetBlockType BlockType = PrinoVex.outlook_bkf.DataSetBlockType.MTF_SSET;
 			TapeBlockData Data = new TapeBlockData();
 			mStream.PercentDone -= new NTBackupStream.OnPercentDone(this.mStream_PercentDone);
 			mStream.PercentDone += new NTBackupStream.OnPercentDone(this.mStream_PercentDone);
@@ -848,7 +848,7 @@ namespace PrinoVex.Product.BKFRepair
 			// TotalSize is appended as an end sentinel after the set offsets.
 			SSETList.Add(TotalSize);
 
-			PrinoVex.outlook_bkf.DataSetBlockType setTypetemp = PrinoVex.outlook_bkf.DataSetBlockType.MTF_SSET;
+			PrinoVex.outlook_bkf.DataSetBlockType FirstBlockType = PrinoVex.outlook_bkf.DataSetBlockType.MTF_SSET;
 			bool HeaderFound = false;
 			// Starting over at 0 means the header blocks just read are searched again for block
 			// signatures.
@@ -856,7 +856,7 @@ namespace PrinoVex.Product.BKFRepair
 
 			while (TotalDone < TotalSize && mStream.BaseStream.Position < mStream.BaseStream.Length)
 			{
-				byte[] DataToread = null;
+				byte[] DataToRead = null;
 				long GlobalBlockSize = 1024 * 1024;
 
 				// Reads 1 MiB windows until fewer than 1 MiB remain, then asks for the whole
@@ -864,19 +864,19 @@ namespace PrinoVex.Product.BKFRepair
 				// reset from the array length.
 				if (TotalDone < (ulong)(mStream.BaseStream.Length - GlobalBlockSize))
 				{
-					DataToread = new byte[GlobalBlockSize];
+					DataToRead = new byte[GlobalBlockSize];
 				}
 				else
 				{
-					DataToread = new byte[mStream.BaseStream.Length];
+					DataToRead = new byte[mStream.BaseStream.Length];
 					GlobalBlockSize = mStream.BaseStream.Length;
 				}
 				// One past the window length stands for "no match yet", so Math.Min below picks
 				// any real offset.
 				int LocalIndex = Convert.ToInt32(GlobalBlockSize + 1);
-				DataToread = mStream.ReadBytes((int)GlobalBlockSize);
-				GlobalBlockSize = DataToread.Length;
-				string Result = Encoding.ASCII.GetString(DataToread);
+				DataToRead = mStream.ReadBytes((int)GlobalBlockSize);
+				GlobalBlockSize = DataToRead.Length;
+				string Result = Encoding.ASCII.GetString(DataToRead);
 
 				long CurrPos = mStream.BaseStream.Position;
 
@@ -895,7 +895,7 @@ namespace PrinoVex.Product.BKFRepair
 						FolderBlock data = (FolderBlock) mStream.ReadDBLK1();
 						// A DIRB that does not parse sets neither the start offset nor the type.
 						LocalIndex = FoundIndex;
-						setTypetemp = PrinoVex.outlook_bkf.DataSetBlockType.MTF_DIRB;
+						FirstBlockType = PrinoVex.outlook_bkf.DataSetBlockType.MTF_DIRB;
 						HeaderFound = true;
 					}
 					catch (System.Exception)
@@ -913,7 +913,7 @@ namespace PrinoVex.Product.BKFRepair
 						// A later signature takes over only when it sits before the earlier one,
 						// so the first block in the file wins.
 						if (FoundIndex < LocalIndex)
-							setTypetemp = PrinoVex.outlook_bkf.DataSetBlockType.MTF_VOLB;
+							FirstBlockType = PrinoVex.outlook_bkf.DataSetBlockType.MTF_VOLB;
 						
 						LocalIndex = Math.Min(LocalIndex, FoundIndex);
 
@@ -932,7 +932,7 @@ namespace PrinoVex.Product.BKFRepair
 					{
 						FileBlock data = (FileBlock) mStream.ReadDBLK1();
 						if (FoundIndex < LocalIndex)
-							setTypetemp = PrinoVex.outlook_bkf.DataSetBlockType.MTF_FILE;
+							FirstBlockType = PrinoVex.outlook_bkf.DataSetBlockType.MTF_FILE;
 						
 						LocalIndex = Math.Min(LocalIndex, FoundIndex);
 
@@ -951,7 +951,7 @@ namespace PrinoVex.Product.BKFRepair
 					{
 						BODataSetBlock data = (BODataSetBlock) mStream.ReadDBLK1();
 						if (FoundIndex < LocalIndex)
-							setTypetemp = PrinoVex.outlook_bkf.DataSetBlockType.MTF_SSET;
+							FirstBlockType = PrinoVex.outlook_bkf.DataSetBlockType.MTF_SSET;
 						
 						LocalIndex = Math.Min(LocalIndex, FoundIndex);
 
@@ -991,7 +991,7 @@ namespace PrinoVex.Product.BKFRepair
 				{
 					// The type found by the search is used only for the first block. After that,
 					// PeekNextBlockType supplies it.
-					setType = setTypetemp;
+					BlockType = FirstBlockType;
 					HeaderFound = false;
 				}
 
@@ -1006,11 +1006,11 @@ namespace PrinoVex.Product.BKFRepair
 					{
 						// A block that fails to read adds no node: it is passed over as a corrupt
 						// block, and the next type is peeked from where the read stopped.
-						setType = PrinoVex.outlook_bkf.DataSetBlockType.MTF_CFIL;
+						BlockType = PrinoVex.outlook_bkf.DataSetBlockType.MTF_CFIL;
 					}
 
 					set = null;
-					switch (setType)
+					switch (BlockType)
 					{
 						#region "SSET"
 						case PrinoVex.outlook_bkf.DataSetBlockType.MTF_SSET:
@@ -1321,7 +1321,7 @@ namespace PrinoVex.Product.BKFRepair
 							break;
 					}
 					// The type of the next block picks the branch for the next pass.
-					setType = mStream.PeekNextBlockType();
+					BlockType = mStream.PeekNextBlockType();
 					mLastPos = mStream.BaseStream.Position;
 					TotalDone = (ulong)mStream.BaseStream.Position;
 					perc = (int)((float)mLastPos / (float)mStream.BaseStream.Length * 100);
@@ -1431,7 +1431,7 @@ namespace PrinoVex.Product.BKFRepair
 			mStream.BaseStream.Position = CurPosOfMainStream;
 
 			TotalDone = (UInt64)CurPosOfMainStream;
-			PrinoVex.outlook_bkf.DataSetBlockType setType = PrinoVex.outlook_bkf.DataSetBlockType.MTF_SSET;
+			PrinoVex.outlook_bkf.DataSetBlockType BlockType = PrinoVex.outlook_bkf.DataSetBlockType.MTF_SSET;
 			TapeBlockData Data = new TapeBlockData();
 			mStream.PercentDone -= new NTBackupStream.OnPercentDone(this.mStream_PercentDone);
 			mStream.PercentDone += new NTBackupStream.OnPercentDone(this.mStream_PercentDone);
@@ -1439,29 +1439,29 @@ namespace PrinoVex.Product.BKFRepair
 			// TotalSize is added last as the end bound for the last set's range.
 			SSETList.Add(TotalSize);
 
-			PrinoVex.outlook_bkf.DataSetBlockType setTypetemp = PrinoVex.outlook_bkf.DataSetBlockType.MTF_SSET;
+			PrinoVex.outlook_bkf.DataSetBlockType FirstBlockType = PrinoVex.outlook_bkf.DataSetBlockType.MTF_SSET;
 			bool HeaderFound = false;
 			mStream.BaseStream.Position = 0;
 
 			while (TotalDone < TotalSize && mStream.BaseStream.Position < mStream.BaseStream.Length)
 			{
-				byte[] DataToread = null;
+				byte[] DataToRead = null;
 				long GlobalBlockSize = 1024 * 1024;
 
 				if (TotalDone < (ulong)(mStream.BaseStream.Length - GlobalBlockSize))
 				{
-					DataToread = new byte[GlobalBlockSize];
+					DataToRead = new byte[GlobalBlockSize];
 				}
 				else
 				{
-					DataToread = new byte[mStream.BaseStream.Length];
+					DataToRead = new byte[mStream.BaseStream.Length];
 					GlobalBlockSize = mStream.BaseStream.Length;
 				}
 
 				int LocalIndex = Convert.ToInt32(GlobalBlockSize + 1);
-				DataToread = mStream.ReadBytes((int)GlobalBlockSize);
-				GlobalBlockSize = DataToread.Length;
-				string Result = Encoding.ASCII.GetString(DataToread);
+				DataToRead = mStream.ReadBytes((int)GlobalBlockSize);
+				GlobalBlockSize = DataToRead.Length;
+				string Result = Encoding.ASCII.GetString(DataToRead);
 
 				long CurrPos = mStream.BaseStream.Position;
 
@@ -1474,7 +1474,7 @@ namespace PrinoVex.Product.BKFRepair
 					{
 						FolderBlock data = (FolderBlock) mStream.ReadDBLK1();
 						LocalIndex = FoundIndex;
-						setTypetemp = PrinoVex.outlook_bkf.DataSetBlockType.MTF_DIRB;
+						FirstBlockType = PrinoVex.outlook_bkf.DataSetBlockType.MTF_DIRB;
 						HeaderFound = true;
 					}
 					catch (System.Exception)
@@ -1490,7 +1490,7 @@ namespace PrinoVex.Product.BKFRepair
 					{
 						VolumeBlock data = (VolumeBlock) mStream.ReadDBLK1();
 						if (FoundIndex < LocalIndex)
-							setTypetemp = PrinoVex.outlook_bkf.DataSetBlockType.MTF_VOLB;
+							FirstBlockType = PrinoVex.outlook_bkf.DataSetBlockType.MTF_VOLB;
 						
 						LocalIndex = Math.Min(LocalIndex, FoundIndex);
 
@@ -1509,7 +1509,7 @@ namespace PrinoVex.Product.BKFRepair
 					{
 						FileBlock data = (FileBlock) mStream.ReadDBLK1();
 						if (FoundIndex < LocalIndex)
-							setTypetemp = PrinoVex.outlook_bkf.DataSetBlockType.MTF_FILE;
+							FirstBlockType = PrinoVex.outlook_bkf.DataSetBlockType.MTF_FILE;
 						
 						LocalIndex = Math.Min(LocalIndex, FoundIndex);
 
@@ -1528,7 +1528,7 @@ namespace PrinoVex.Product.BKFRepair
 					{
 						BODataSetBlock data = (BODataSetBlock) mStream.ReadDBLK1();
 						if (FoundIndex < LocalIndex)
-							setTypetemp = PrinoVex.outlook_bkf.DataSetBlockType.MTF_SSET;
+							FirstBlockType = PrinoVex.outlook_bkf.DataSetBlockType.MTF_SSET;
 						
 						LocalIndex = Math.Min(LocalIndex, FoundIndex);
 
@@ -1567,11 +1567,11 @@ namespace PrinoVex.Product.BKFRepair
 				// SSETList holds both long and ulong values, so Convert is used rather than a
 				// cast.
 				mStream.BaseStream.Position = Convert.ToInt64(SSETList[i]);
-				setType = PrinoVex.outlook_bkf.DataSetBlockType.MTF_SSET;
+				BlockType = PrinoVex.outlook_bkf.DataSetBlockType.MTF_SSET;
 
 				if (HeaderFound == true)
 				{
-					setType = setTypetemp;
+					BlockType = FirstBlockType;
 					HeaderFound = false;
 				}
 
@@ -1617,12 +1617,12 @@ namespace PrinoVex.Product.BKFRepair
 							}
 							catch (Exception)
 							{
-								setType = PrinoVex.outlook_bkf.DataSetBlockType.MTF_CFIL;
+								BlockType = PrinoVex.outlook_bkf.DataSetBlockType.MTF_CFIL;
 							}
 
 							set = null;
 
-							switch (setType)
+							switch (BlockType)
 							{
 								#region "SSET"
 								case PrinoVex.outlook_bkf.DataSetBlockType.MTF_SSET:
@@ -1876,7 +1876,7 @@ namespace PrinoVex.Product.BKFRepair
 									StopLoading = true;
 									break;
 							}
-							setType = mStream.PeekNextBlockType();
+							BlockType = mStream.PeekNextBlockType();
 							mLastPos = mStream.BaseStream.Position;
 							TotalDone = (ulong)mStream.BaseStream.Position;
 							perc = (int)((float)mLastPos / (float)mStream.BaseStream.Length * 100);
