@@ -88,7 +88,6 @@ namespace PrinoVex.Product.BKFRepair
                         }
                     }
                     sb.Append("</MSBACKUP>");
-                    sb.ToString();
 
                     // The file is closed even when the write fails.
                     using (StreamWriter sw = new StreamWriter(filename))
